@@ -31,6 +31,7 @@ public class GameDetails : MonoBehaviour {
 		gameDesc.text = currentGame.desc;
 		gameSize.text = currentGame.size;
 		gameType.text = currentGame.type;
+		gameFollows.text = currentGame.follows.ToString ();
 		// The plugin answers asynchronously through GameDownload.isDowndloaded, which sets the
 		// button to launch or download.
 		gameDownload.GetComponent<GameDownload> ().requestDownloadInfo ();

@@ -59,6 +59,7 @@ public class NextGameDetail : MonoBehaviour,GazeAction {
 			info.iosURL = (string)game["url_ios"];
 			info.androidURL = (string)game["url_android"];
 			info.download = (int)game["download"];
+			info.packageName = (string)game["package_name"];
 			info.type = (string)game["gametypename"];
 			info.size = (string)game["size"];
 			info.index = index; 

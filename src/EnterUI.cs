@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 public class EnterUI : MonoBehaviour {
 	private float enterTime;
 	private bool enterTimeStart;
+	private bool multiTouch;
 	// Use this for initialization
 	void Start(){
 		GvrViewer.Instance.VRModeEnabled = true;
@@ -16,11 +17,13 @@ public class EnterUI : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update (){
-		// Two or more simultaneous touches leave VR; a single tap is left to gaze input.
-		if(Input.touchCount > 1){
+		// Two or more simultaneous touches leave VR once, when they begin; a single tap is left to
+		// gaze input.
+		if(Input.touchCount > 1 && !multiTouch){
 			Debug.Log("Touch");
 			enterAndroid();
 		}
+		multiTouch = Input.touchCount > 1;
 	}
 	 void LateUpdate(){
 		// State is refreshed here so BackButtonPressed reflects this frame before it is read.

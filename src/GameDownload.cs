@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Download or launch button; once a download starts, gaze input is ignored and the label animates.
+/// Download or launch button; while a download runs, gaze input is ignored and the label animates
+/// until the native side reports the package again.
 /// </summary>
 public class GameDownload : MonoBehaviour,GazeAction {
 	public Text label;
@@ -43,6 +44,8 @@ public class GameDownload : MonoBehaviour,GazeAction {
 	/// </summary>
 	void isDowndloaded(string res){
 		Debug.Log ("isDownloaded = " + res);
+		isDownloading = false;
+		label.fontSize = 50;
 		if (res == "true") {
 			displayOpen = true;
 			label.text = "启动";

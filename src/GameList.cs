@@ -213,9 +213,9 @@ public class GameList : PageSelectInterface, GazeAction {
 			yield break;
 		}
 		int cnt = (int)result ["data"] ["cnt"];
-		// Ceiling division: 13 games at 6 a page gives (13 + 5) / 6 = 3 pages; 0 games gives 0
-		// pages.
-		countOfPage = (cnt + countOnePage - 1) / countOnePage;
+		// Ceiling division: 13 games at 6 a page gives (13 + 5) / 6 = 3 pages; 0 games gives one
+		// empty page.
+		countOfPage = Mathf.Max (1, (cnt + countOnePage - 1) / countOnePage);
 		pageText.text = currentPage.ToString () + "/" + countOfPage.ToString ();
 		JsonData games = result ["data"] ["games"];
 		if (games.IsArray) {

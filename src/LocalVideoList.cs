@@ -50,10 +50,10 @@ public class LocalVideoList : PageSelectInterface, GazeAction {
 		JsonData result = JsonMapper.ToObject (data);
 		if (result.IsArray) {
 			int cnt = result.Count;
-			// Ceiling division: 7 videos at 6 a page gives 2 pages.
-			countOfPage = (cnt + countOnePage - 1) / countOnePage;
-			// currentPage is not reset here, so a reply with fewer pages keeps the old page
-			// number.
+			// Ceiling division: 7 videos at 6 a page gives 2 pages, and none gives one empty page.
+			countOfPage = Mathf.Max (1, (cnt + countOnePage - 1) / countOnePage);
+			// A reply with fewer pages moves to its last page.
+			currentPage = Mathf.Min (currentPage, countOfPage);
 			pageText.text = currentPage.ToString () + "/" + countOfPage.ToString ();
 			clearVideoList();
 			Debug.LogWarning("count=" + cnt.ToString());
@@ -69,6 +69,7 @@ public class LocalVideoList : PageSelectInterface, GazeAction {
 				videoList.Add(info);
 			}
 			displayVideo();
+			updatePageButton();
 		}
 	}
 	private void clearVideoList(){

@@ -9,6 +9,7 @@ public class NetImage : MonoBehaviour {
 	private string imageUrl;
 	private bool success = true;
 	private bool isLoading = true;
+	private Sprite loaded;
 	// Use this for initialization
 	void Start () {
 		
@@ -37,10 +38,15 @@ public class NetImage : MonoBehaviour {
 	private IEnumerator getImage(){
 
 		isLoading = true;
-		WWW w = new WWW(imageUrl);
+		string url = imageUrl;
+		WWW w = new WWW(url);
 
 
 		yield return w;
+		// A newer setImage came while this one loaded; only the newest download shows its picture.
+		if (url != imageUrl) {
+			yield break;
+		}
 		
 		if(w.error != null){
 			Debug.LogWarning("imageUrl=" + imageUrl);
@@ -51,10 +57,26 @@ public class NetImage : MonoBehaviour {
 			yield break;
 		}
 		Image image =  GetComponent<Image>();
-		// Pivot at the lower-left corner and the full texture size as the rectangle.
-		Sprite sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), new Vector2(0.0f,0.0f));
+		// Pivot at the lower-left corner and the full texture size as the rectangle. Each read of
+		// w.texture makes a new texture, so it is read once.
+		Texture2D texture = w.texture;
+		Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.0f,0.0f));
+		release ();
+		loaded = sprite;
 		image.sprite = sprite;
 		isLoading = false;
 		success = true;
+	}
+	void OnDestroy(){
+		release ();
+	}
+	/// <summary>
+	/// Frees the texture and sprite of the last load; they are no assets, so nothing else frees them.
+	/// </summary>
+	private void release(){
+		if (loaded != null) {
+			Destroy (loaded.texture);
+			Destroy (loaded);
+		}
 	}
 }

@@ -46,9 +46,10 @@ public class NextGameDetail : MonoBehaviour,GazeAction {
 			yield break;
 		}
 		JsonData games = result ["data"] ["games"];
-		if (games.IsArray) {
+		// Past the last game the array is empty and the details stay as they are.
+		if (games.IsArray && games.Count > 0) {
 			GameInfo info = new GameInfo();
-			// Reads only the first entry; an empty array past the last game would fail here.
+			// Reads only the first entry.
 			JsonData game = games[0];
 			info.id = (string)game["_id"];
 			info.name = (string)game["name"];

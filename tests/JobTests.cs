@@ -20,6 +20,7 @@ using Xunit;
 /// </summary>
 public class JobTests {
 	private static StringWriter output = new StringWriter ();
+	private static StringWriter log = new StringWriter ();
 	private static string fakeBody;
 	private string apps = Directory.CreateTempSubdirectory ().FullName;
 	private string videos = Directory.CreateTempSubdirectory ().FullName;
@@ -30,7 +31,7 @@ public class JobTests {
 		DataInstance.SERVER_ADDRESS = freeAddress ();
 		new CatalogueServer (DataInstance.SERVER_ADDRESS, Path.Combine (AppContext.BaseDirectory, "catalogue.json")).start ();
 		Console.SetOut (TextWriter.Synchronized (output));
-		Console.SetError (TextWriter.Null);
+		Console.SetError (TextWriter.Synchronized (log));
 		// The test thread sleeps between frames, so requests get threads of their own.
 		ThreadPool.SetMinThreads (16, 16);
 	}
@@ -49,6 +50,7 @@ public class JobTests {
 		headers ["deviceid"] = deviceId;
 		UnityPlayer.currentActivity = new PlayerActivity (videos, apps, headers);
 		output.GetStringBuilder ().Clear ();
+		log.GetStringBuilder ().Clear ();
 		Scenes.start ();
 		// The first requests of a run are slow to come back, so the start waits for the first tile's image.
 		for (int i = 0; i < 50 && (tiles ("GamePanel/GameList") == 0 || at<Image> ("GamePanel/GameList/0/Image").sprite == null); i++) {
@@ -165,6 +167,10 @@ public class JobTests {
 		Assert.StartsWith ("下载中", text ("GameDetails/GameDownload/Label"));
 		Assert.Equal ("in", at<Animator> ("GameDetails/GameDownload").lastTrigger);
 		Assert.Contains ("device: installed pkg.g2", printed ());
+		run ("look NextGameDetail", "click", "wait 0.5");
+		Assert.Equal ("下载", text ("GameDetails/GameDownload/Label"));
+		run ("look GameDetails/GameDownload", "click", "wait 0.5");
+		Assert.Contains ("device: installed pkg.g3", printed ());
 		run ("back", "focus on", "wait 0.5", "look GamePanel/GameList/1", "click", "wait 0.5");
 		Assert.Equal ("启动", text ("GameDetails/GameDownload/Label"));
 		run ("look GameDetails/GameDownload", "click");
@@ -172,12 +178,16 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void nextGameShowsTheFollowingOneWithItsPackage(){
-		File.WriteAllText (Path.Combine (apps, "pkg.g3.apk"), "");
-		openDetails (1);
+	public void nextGameShowsTheFollowingOneWithItsPackageAndStopsAtTheLast(){
+		File.WriteAllText (Path.Combine (apps, "pkg.g7.apk"), "");
+		openDetails (5);
 		run ("look NextGameDetail", "click", "wait 0.5");
-		Assert.Equal ("G3", text ("GameDetails/Name"));
+		Assert.Equal ("G7", text ("GameDetails/Name"));
 		Assert.Equal ("启动", text ("GameDetails/GameDownload/Label"));
+		run ("click", "wait 0.5");
+		Assert.Contains ("nums=1&page=8", printed ());
+		Assert.Equal ("G7", text ("GameDetails/Name"));
+		Assert.DoesNotContain ("Exception", log.ToString ());
 	}
 
 	[Fact]
@@ -195,7 +205,7 @@ public class JobTests {
 		Assert.Equal ("P1", text ("VideoPanel/VideoList/0/Name"));
 		Assert.Equal ("6", text ("VideoPanel/VideoList/5/Count"));
 		Assert.Equal ("1/2", text ("VideoPanel/Page"));
-		run ("send VideoList requestList 9", "wait 0.3");
+		run ("look VideoPanel/NextButton", "click", "wait 0.3", "send VideoList requestList 9", "wait 0.3");
 		Assert.Equal (0, tiles ("VideoPanel/VideoList"));
 		Assert.Equal ("1/1", text ("VideoPanel/Page"));
 	}
@@ -245,6 +255,18 @@ public class JobTests {
 		Assert.Null (at<Image> ("GamePanel/GameList/0/Image").sprite);
 		File.Copy (Path.Combine (AppContext.BaseDirectory, "LiveService", "files", "blank.png"), png);
 		run ("wait 0.2");
+		Assert.Equal (300, at<Image> ("GamePanel/GameList/0/Image").sprite.rect.width);
+		// A slow picture that a newer one replaced is not shown when it comes back at last.
+		TcpListener slow = new TcpListener (IPAddress.Loopback, 0);
+		slow.Start ();
+		at<NetImage> ("GamePanel/GameList/0/Image").setImage ("http://localhost:" + ((IPEndPoint)slow.LocalEndpoint).Port + "/old.png");
+		run ("wait 0.1");
+		at<NetImage> ("GamePanel/GameList/0/Image").setImage ("file://" + png);
+		run ("wait 0.2");
+		using (Socket client = slow.AcceptSocket ()) {
+			client.Send (System.Text.Encoding.ASCII.GetBytes ("HTTP/1.1 200 OK\r\nContent-Length: 1\r\nConnection: close\r\n\r\nx"));
+			run ("wait 0.2");
+		}
 		Assert.Equal (300, at<Image> ("GamePanel/GameList/0/Image").sprite.rect.width);
 	}
 

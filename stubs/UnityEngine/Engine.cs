@@ -73,7 +73,8 @@ namespace UnityEngine {
 		}
 		/// <summary>
 		/// One frame: queued events, Start once before a behaviour's first Update, Update, the
-		/// coroutines that can go on, LateUpdate, then Destroy and a pending LoadScene.
+		/// coroutines that can go on, LateUpdate, then Destroy and a pending LoadScene, which call
+		/// OnDestroy on what they remove.
 		/// </summary>
 		public static void frame(){
 			Action action;
@@ -102,12 +103,20 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in list) {
 				call (b, "LateUpdate");
 			}
-			foreach (GameObject obj in destroying) {
-				obj.transform.parent = null;
-				roots.Remove (obj);
-			}
+			Object[] removed = destroying.ToArray ();
 			destroying.Clear ();
+			foreach (Object obj in removed) {
+				GameObject g = obj as GameObject;
+				if (g != null) {
+					List<GameObject> tree = new List<GameObject> ();
+					addTree (g, tree);
+					destroyed (tree);
+					g.transform.parent = null;
+					roots.Remove (g);
+				}
+			}
 			if (SceneManager.pending >= 0) {
+				destroyed (scene ());
 				roots.Clear ();
 				routines.Clear ();
 				SceneManager.active = SceneManager.pending;
@@ -123,6 +132,13 @@ namespace UnityEngine {
 			for (int i = 1; i <= Math.Ceiling (seconds / Time.deltaTime); i++) {
 				frame ();
 				Thread.Sleep (Math.Max (0, (int)(i * Time.deltaTime * 1000 - clock.ElapsedMilliseconds)));
+			}
+		}
+		private static void destroyed(List<GameObject> objects){
+			foreach (GameObject obj in objects) {
+				foreach (Component c in obj.components) {
+					call (c, "OnDestroy");
+				}
 			}
 		}
 		private static bool inScene(GameObject obj){

@@ -76,6 +76,9 @@ namespace UnityEngine {
 		public static int Max(int a, int b){
 			return Math.Max (a, b);
 		}
+		public static int Min(int a, int b){
+			return Math.Min (a, b);
+		}
 	}
 
 	/// <summary>
@@ -132,8 +135,10 @@ namespace UnityEngine {
 
 	public class Sprite : Object {
 		public Rect rect;
+		public Texture2D texture;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot){
 			Sprite sprite = new Sprite ();
+			sprite.texture = texture;
 			sprite.rect = rect;
 			return sprite;
 		}

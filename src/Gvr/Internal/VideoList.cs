@@ -200,6 +200,7 @@ public class VideoList : PageSelectInterface ,GazeAction{
 	public void requestList(string id)
 	{
 		mCurrentID = id;
+		currentPage = 1;
 		StartCoroutine (request ());
 	}
 	private void clearProgram(){

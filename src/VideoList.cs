@@ -105,28 +105,28 @@ public class VideoList : PageSelectInterface ,GazeAction{
 			return;
 		}
 		moveTime += Time.deltaTime;
-		Vector3 temp;
+		Vector3 target;
 		// Each slide lasts 0.5 s: moveTime*2 reaches 1 there, and Lerp clamps past that.
 		switch (state) {
 		case 1:
-			temp = Vector3.Lerp (position2, position1, moveTime*2);
+			target = Vector3.Lerp (position2, position1, moveTime*2);
 			break;
 		// Moving to position2 starts from wherever the last slide ended; lastState starts at 2, so
 		// the first slide-in comes from position3.
 		case 2:
 			if(lastState == 1){
-				temp = Vector3.Lerp (position1, position2, moveTime*2);
+				target = Vector3.Lerp (position1, position2, moveTime*2);
 			}else{
-				temp = Vector3.Lerp (position3, position2, moveTime*2);
+				target = Vector3.Lerp (position3, position2, moveTime*2);
 			}
 			break;
 		case 3:
-			temp = Vector3.Lerp (position2, position3, moveTime*2);
+			target = Vector3.Lerp (position2, position3, moveTime*2);
 			break;
 		default:
 			return;		
 		}
-		transform.parent.position = temp;
+		transform.parent.position = target;
 		// The move ends only once the slide is done; lastState keeps the resting position for the
 		// next slide-in.
 		if (moveTime - 0.5 > 0) {
@@ -141,24 +141,24 @@ public class VideoList : PageSelectInterface ,GazeAction{
 		// 150 - 250 = -100.
 		float x = startPos.x + (index % 3) * (300 + BlockGap);
 		float y = startPos.y - (index / 3) * (200 + BlockGap);
-		GameObject game = Instantiate (block, new Vector3 (x,y,0),Quaternion.identity) as GameObject;
-		ProgramList.Add (game);
-		game.transform.parent = gameObject.transform;
+		GameObject program = Instantiate (block, new Vector3 (x,y,0),Quaternion.identity) as GameObject;
+		ProgramList.Add (program);
+		program.transform.parent = gameObject.transform;
 
-		float zz = 0;float aa=0;
+		float z = 0;float ra=0;
 		// The outer columns are turned half a degree inward and pulled forward, so the grid curves
 		// toward the viewer.
 		if(index %3 == 0){
-			aa = 359.5f;zz=-1.58f;
+			ra = 359.5f;z=-1.58f;
 		}
 		if(index %3 == 2){
-			aa = 0.5f;zz=-1.58f;
+			ra = 0.5f;z=-1.58f;
 		}
-		game.transform.localRotation = Quaternion.Euler(new Vector3(0,aa,0));
+		program.transform.localRotation = Quaternion.Euler(new Vector3(0,ra,0));
 		// Set after parenting, so the grid coordinates are relative to this panel.
-		game.transform.localPosition = new Vector3(x,y,zz);
+		program.transform.localPosition = new Vector3(x,y,z);
 
-		game.GetComponent<ProgramBlockInfo> ().setProgramInfo (info);
+		program.GetComponent<ProgramBlockInfo> ().setProgramInfo (info);
 		index ++;
 	}
 	void updatePageButton(){
@@ -205,8 +205,8 @@ public class VideoList : PageSelectInterface ,GazeAction{
 	}
 	private void clearProgram(){
 		for (int i = 0; i < ProgramList.Count; i++) {
-			GameObject t = ProgramList [i];
-			Destroy (t);
+			GameObject program = ProgramList [i];
+			Destroy (program);
 		}
 		ProgramList.Clear ();
 		// Resetting index makes the next page fill from the top-left cell again.

@@ -111,7 +111,7 @@ public class GameList : PageSelectInterface, GazeAction {
 	private void addGame(GameInfo info){
 		float x = startPos.x + (index%3) * (300+dis);
 		float y = startPos.y - (index / 3)*(200+dis);
-		GameObject game = Instantiate(block,new Vector3(x,y,0),Quaternion.identity) as GameObject;
+		GameObject game = Instantiate(block,new Vector3(x,y,0),Quaternion.identity);
 		GamesList.Add(game);
 		// Parent is set before localPosition, so the local coordinates are relative to this list.
 		game.transform.parent = gameObject.transform;

@@ -126,7 +126,7 @@ public class LocalVideoList : PageSelectInterface, GazeAction {
 	    // same depth.
 	    float x = startPos.x + (index%3) * (300+dis);
 		float y = startPos.y - (index / 3)*(200+dis);
-		GameObject video = Instantiate(block,new Vector3(x,y,0),Quaternion.identity) as GameObject;
+		GameObject video = Instantiate(block,new Vector3(x,y,0),Quaternion.identity);
 		localBlockList.Add(video);
 		video.transform.parent = gameObject.transform;
 		float z = 0;

@@ -28,7 +28,7 @@ public class ProgramBlockInfo : MonoBehaviour,GazeAction {
 		
 		yield return w;
 		if (w.error != null) {
-			Debug.LogError("Error: " + w.error.ToString());
+			Debug.LogError("Error: " + w.error);
 			yield break;
 		}
 		

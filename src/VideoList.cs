@@ -141,7 +141,7 @@ public class VideoList : PageSelectInterface ,GazeAction{
 		// 150 - 250 = -100.
 		float x = startPos.x + (index % 3) * (300 + BlockGap);
 		float y = startPos.y - (index / 3) * (200 + BlockGap);
-		GameObject program = Instantiate (block, new Vector3 (x,y,0),Quaternion.identity) as GameObject;
+		GameObject program = Instantiate (block, new Vector3 (x,y,0),Quaternion.identity);
 		ProgramList.Add (program);
 		program.transform.parent = gameObject.transform;
 

@@ -22,7 +22,7 @@ public class NextGameDetail : MonoBehaviour,GazeAction {
 		// index is 1-based across the whole catalogue, so page index + 1 with nums 1 returns
 		// exactly the next game.
 		int index = DataInstance.getInstance ().getCurrentGame ().index + 1;
-		string url = DataInstance.SERVER_ADDRESS + apiAddress +"?nums="+1+"&page="+index+"&sort=1&gametype=all";
+		string url = DataInstance.SERVER_ADDRESS + apiAddress +"?nums="+countOnePage+"&page="+index+"&sort=1&gametype=all";
 		WWW www = new WWW(url,null,DataInstance.getInstance().getHeaders());
 		yield return www;
 		// Cleared as soon as the response arrives so a failed request does not block later

@@ -22,7 +22,7 @@ public class GameList : PageSelectInterface, GazeAction {
     public Vector3 position3;
 
     /// <summary>
-    /// Set in Start but not read in the shown code.
+    /// Set in Start but never read.
     /// </summary>
     private Quaternion quaternion1;
     private Quaternion quaternion2;
